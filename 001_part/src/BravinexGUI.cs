@@ -708,9 +708,9 @@ public class BravinexGUI : MonoBehaviour {
 					{
 						if (Input.mousePosition.x < rect.x+rect.width)
 						{
-							if (Input.mousePosition.y > rect.y)
+							if (BravinexGUI.height - Input.mousePosition.y > rect.y)
 							{
-								if (Input.mousePosition.y < rect.y+rect.yMax)
+								if (BravinexGUI.height - Input.mousePosition.y < rect.yMax)
 								{
 									scrolling = true;
 									scrollStart = Input.mousePosition.y-scrollPositionY.y;

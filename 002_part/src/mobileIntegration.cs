@@ -27,6 +27,9 @@ public class mobileIntegration : MonoBehaviour {
 	public static string PLATFORM		= "generic";
 	public static string PRODUCT_ID		= "37";
 	
+	//Cross promotion
+	public static string CROSS_PROMOTION_URL	= "http://www.promo-banners.example/banner_server.php";
+	
 	public static AndroidJavaObject androidTracker;
 	public static AndroidJavaObject currentActivity;
 	public static bool initialized = false;
@@ -336,7 +339,7 @@ public class mobileIntegration : MonoBehaviour {
 			// Any failure in the request, the JSON decode or a missing key lands in the catch
 			// below and leaves id_banner empty, which is the only signal that no promo banner is
 			// to be shown.
-			string response = HTTPRequest.getResponse("http://www.promo-banners.example/banner_server.php" + "?id_producto=" + PRODUCT_ID + "&accion=impresion&platform=" + GetCrossPromotionPlatform());
+			string response = HTTPRequest.getResponse(CROSS_PROMOTION_URL + "?id_producto=" + PRODUCT_ID + "&accion=impresion&platform=" + GetCrossPromotionPlatform());
 			bool success = false;
 			Dictionary<string, object> json_result = (Dictionary<string, object>) JsonParser.JsonDecode(response, ref success);
 			if(success && json_result["codigo"].ToString() == "1")
@@ -648,6 +651,9 @@ public class mobileIntegration : MonoBehaviour {
 
 	public static string appStateSeparator = "|";
 	public static string appStateVarSeparator = ":";
+	// The app state: named values that the game reads and writes, sent as name:value pairs
+	// joined by appStateSeparator.
+	public static Dictionary<string, string> appState = new Dictionary<string, string>();
 	
 	/// <summary>
 	/// Like the other instance callbacks below, this is called from Java by name on the object that
@@ -655,7 +661,11 @@ public class mobileIntegration : MonoBehaviour {
 	/// </summary>
 	public void loadCallbackCloudSaveGames(string dataString)
 	{
-		decodeAppState(dataString);
+		bool decoded = decodeAppState(dataString);
+		if(loadCloudSaveGames != null)
+		{
+			loadCloudSaveGames(dataString, decoded);
+		}
 	}
 
 	public void loadCallbackCloudSaveGamesSelector(string dataString)
@@ -665,7 +675,11 @@ public class mobileIntegration : MonoBehaviour {
 		string[] keyStateParts = dataString.Split(")"[0]);
 		int key = int.Parse(keyStateParts[0]);
 		dataString = keyStateParts[1];
-		decodeAppState(dataString);
+		bool decoded = decodeAppState(dataString);
+		if(loadCloudSaveGames != null)
+		{
+			loadCloudSaveGames(dataString, decoded);
+		}
 	}
 	
 	public void resolveConflictCloudSaveGames(string dataString)
@@ -706,12 +720,44 @@ public class mobileIntegration : MonoBehaviour {
 	private static string encodeAppState(int key)
 	{
 		string encoded = string.Empty;
-		
+		foreach(KeyValuePair<string, string> pair in appState)
+		{
+			if(encoded != string.Empty)
+			{
+				encoded += appStateSeparator;
+			}
+			encoded += pair.Key + appStateVarSeparator + pair.Value;
+		}
 		return encoded;
 	}
 	
+	/// <summary>
+	/// Merges the pairs into appState, a later value for a name winning; a string with a pair that
+	/// has no name separator changes nothing and returns false.
+	/// </summary>
 	public static bool decodeAppState(string appstate)
 	{
+		if(appstate == null)
+		{
+			return false;
+		}
+		Dictionary<string, string> decoded = new Dictionary<string, string>();
+		if(appstate != string.Empty)
+		{
+			foreach(string pair in appstate.Split(appStateSeparator[0]))
+			{
+				int sep = pair.IndexOf(appStateVarSeparator[0]);
+				if(sep < 0)
+				{
+					return false;
+				}
+				decoded[pair.Substring(0, sep)] = pair.Substring(sep + 1);
+			}
+		}
+		foreach(KeyValuePair<string, string> pair in decoded)
+		{
+			appState[pair.Key] = pair.Value;
+		}
 		return true;
 	}
 	
