@@ -24,6 +24,11 @@ public class MenuScreen : BravinexGUIController
 		Debug.Log("click " + gameobj + "/" + element + " index " + index);
 	}
 
+	public override void OnFocusLost(string gameobj, string element)
+	{
+		Debug.Log("focus lost " + gameobj + "/" + element);
+	}
+
 	public override void OnFocusGet(string gameobj, string element)
 	{
 		Debug.Log("focus " + gameobj + "/" + element);

@@ -158,7 +158,7 @@ namespace UnityEngine
 
 		public override string ToString()
 		{
-			return kind + " " + rect + " \"" + text + "\" " + color;
+			return kind + " " + rect + " \"" + text + "\" tint " + color + " text " + textColor;
 		}
 	}
 

@@ -18,11 +18,6 @@ namespace UnityEngine
 		{
 			return new Vector2(v.x * d, v.y * d);
 		}
-
-		public override string ToString()
-		{
-			return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ")";
-		}
 	}
 
 	public struct Vector3
