@@ -174,8 +174,8 @@ namespace UnityEngine
 
 		static List<Vector2> scrollOffsets = new List<Vector2>();
 		static int lastControl;
-		static int hotControl;
-		static int keyboardControl;
+		internal static int hotControl;
+		internal static int keyboardControl;
 
 		internal static void BeginFrame()
 		{

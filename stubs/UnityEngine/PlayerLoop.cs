@@ -47,7 +47,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Forgets every object, as when a new scene loads, and lets go of the mouse.
+		/// Forgets every object, as when a new scene loads, and lets go of the mouse and the focus.
 		/// </summary>
 		public static void Clear()
 		{
@@ -55,6 +55,8 @@ namespace UnityEngine
 			fresh.Clear();
 			Input.touches = new Touch[0];
 			Input.mouseButtonHeld = false;
+			GUI.hotControl = 0;
+			GUI.keyboardControl = 0;
 			Input.BeginFrame();
 			Input.EndFrame();
 		}
