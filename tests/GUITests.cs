@@ -189,6 +189,14 @@ public class GUITests : SceneTest
 		Assert.Null(screen.findGUIObject("Menu", "Nope"));
 		Assert.Null(screen.findGUIObject("Plain", "Play"));
 		Assert.Null(screen.findGUIObject("Nowhere", "Play"));
+
+		TestScreen idle = new GameObject("Idle").AddComponent<TestScreen>();
+		idle.enabled = false;
+		Frames(1);
+		Assert.Empty(idle.heard);
+		idle.enabled = true;
+		Frames(1);
+		Assert.Equal(new[] { "start", "update" }, idle.heard);
 	}
 
 	[Fact]
@@ -197,10 +205,12 @@ public class GUITests : SceneTest
 		BravinexGUI.GUIObject mover = Element("Mover", T.Box, TextAnchor.UpperLeft, 0, 0, 50, 50, "mover");
 		BravinexGUI.GUIObject grower = Element("Grower", T.Box, TextAnchor.UpperLeft, 0, 100, 50, 50, "grower");
 		BravinexGUI.GUIObject fader = Element("Fader", T.Box, TextAnchor.UpperLeft, 0, 200, 50, 50, "fader");
-		Menu(mover, grower, fader);
+		BravinexGUI.GUIObject after = Element("After", T.Box, TextAnchor.UpperLeft, 0, 300, 50, 50, "after");
+		Menu(mover, grower, fader, after);
 		mover.moveTo(500, 300, 1);
 		grower.Grow(2, 1);
 		fader.Fade(1, 0.5f);
+		fader.Grow(2, 10);
 		Frames(2);
 
 		Assert.Equal(new Rect(225, 125, 100, 100), mover.getRect());
@@ -211,6 +221,8 @@ public class GUITests : SceneTest
 		Frames(3);
 		Assert.False(fader.visible);
 		Assert.Empty(Drawn("fader"));
+		// The fade ended this frame while growing: its grow matrix is not left to the next object.
+		Assert.Equal(new Rect(0, 600, 100, 100), Drawn("after")[0].rect);
 	}
 
 	[Fact]
@@ -294,7 +306,8 @@ public class GUITests : SceneTest
 		Frames(1);
 		Assert.Equal(50 + 200 * 0.93f * 0.25f, list.scrollPositionY.y, 3);
 		Frames(200);
-		Assert.Equal(50 + 200 * 0.93f * 0.25f / 0.07f, list.scrollPositionY.y, 0);
+		// It coasts until the content's end: 800 px of content less the 400 px view.
+		Assert.Equal(400, list.scrollPositionY.y);
 
 		Click(1800, 20);
 		Input.inputString = "Ana";

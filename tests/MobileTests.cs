@@ -95,6 +95,13 @@ public class MobileTests : SceneTest
 		Frames(5);
 		mobileIntegration.autoHideAd(1);
 		Assert.Equal("hideAd", Calls()[Calls().Count - 1]);
+
+		System.IO.TextWriter console = System.Console.Out;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		System.Console.SetOut(log);
+		mobile.SendMessage("interstitialDidHid", string.Empty);
+		System.Console.SetOut(console);
+		Assert.Contains("interstitialDidHid", log.ToString());
 	}
 
 	[Fact]

@@ -406,6 +406,8 @@ public class BravinexGUI : MonoBehaviour {
 						alpha = 0.0f;
 						visible = false;
 						fading = false;
+						color_tint.a = old_tint_alpha;
+						GUI.matrix = old;
 						return;
 					}
 					color_tint.a = alpha*old_tint_alpha;

@@ -290,11 +290,13 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Until EndScrollView, what is drawn is offset by the view's position less the scroll
-		/// position.
+		/// position, which is kept within [0, max(0, content - view)] on each axis.
 		/// </summary>
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical)
 		{
 			Record("ScrollView", position, null, null, null);
+			scrollPosition.x = Math.Clamp(scrollPosition.x, 0, Math.Max(0, viewRect.width - position.width));
+			scrollPosition.y = Math.Clamp(scrollPosition.y, 0, Math.Max(0, viewRect.height - position.height));
 			Vector2 offset = scrollOffsets.Count > 0 ? scrollOffsets[scrollOffsets.Count - 1] : new Vector2();
 			scrollOffsets.Add(new Vector2(offset.x + position.x - scrollPosition.x, offset.y + position.y - scrollPosition.y));
 			return scrollPosition;

@@ -68,13 +68,16 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Calls the named method, of any visibility, with value as its one argument on each
-		/// component that has it.
+		/// component that has it, or without the value where the method takes none.
 		/// </summary>
 		public void SendMessage(string methodName, object value)
 		{
 			foreach (Component component in components.ToArray())
 			{
-				PlayerLoop.Invoke(component, methodName, new object[] { value });
+				if (!PlayerLoop.Invoke(component, methodName, new object[] { value }))
+				{
+					PlayerLoop.Invoke(component, methodName, new object[0]);
+				}
 			}
 		}
 	}

@@ -9,12 +9,14 @@ namespace UnityEngine
 	public static class PlayerLoop
 	{
 		internal static List<Component> fresh = new List<Component>();
+		static List<Component> unstarted = new List<Component>();
 		static readonly object[] none = new object[0];
 
 		/// <summary>
-		/// Runs one frame of step seconds: the clock moves first, then Awake and Start for the
-		/// components added since the last frame, Update on enabled behaviours, then OnGUI; the
-		/// frame's one-shot input is cleared at the end.
+		/// Runs one frame of step seconds: the clock moves first, then Awake for the components
+		/// added since the last frame, Start for those not yet started once they are enabled,
+		/// Update on enabled started behaviours, then OnGUI; the frame's one-shot input is cleared
+		/// at the end.
 		/// </summary>
 		public static void RunFrame(float step)
 		{
@@ -29,9 +31,15 @@ namespace UnityEngine
 			{
 				Invoke(component, "Awake", none);
 			}
-			foreach (Component component in starting)
+			unstarted.AddRange(starting);
+			foreach (Component component in unstarted.ToArray())
 			{
-				Invoke(component, "Start", none);
+				Behaviour behaviour = component as Behaviour;
+				if (behaviour == null || behaviour.enabled)
+				{
+					unstarted.Remove(component);
+					Invoke(component, "Start", none);
+				}
 			}
 			foreach (Component component in Running())
 			{
@@ -53,6 +61,7 @@ namespace UnityEngine
 		{
 			GameObject.all.Clear();
 			fresh.Clear();
+			unstarted.Clear();
 			Input.touches = new Touch[0];
 			Input.mouseButtonHeld = false;
 			GUI.hotControl = 0;
@@ -69,7 +78,7 @@ namespace UnityEngine
 				foreach (Component component in go.components)
 				{
 					Behaviour behaviour = component as Behaviour;
-					if (behaviour != null && behaviour.enabled && !fresh.Contains(component))
+					if (behaviour != null && behaviour.enabled && !fresh.Contains(component) && !unstarted.Contains(component))
 					{
 						running.Add(component);
 					}
@@ -80,9 +89,10 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Finds the method by name and argument count, of any visibility, walking base classes as
-		/// Unity does for private messages, and calls it; what it throws reaches the caller.
+		/// Unity does for private messages, and calls it; what it throws reaches the caller. Tells
+		/// whether there was one.
 		/// </summary>
-		internal static void Invoke(Component component, string methodName, object[] args)
+		internal static bool Invoke(Component component, string methodName, object[] args)
 		{
 			for (Type type = component.GetType(); type != null; type = type.BaseType)
 			{
@@ -98,10 +108,11 @@ namespace UnityEngine
 						{
 							ExceptionDispatchInfo.Capture(e.InnerException).Throw();
 						}
-						return;
+						return true;
 					}
 				}
 			}
+			return false;
 		}
 	}
 }
