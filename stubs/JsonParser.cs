@@ -20,7 +20,7 @@ public class JsonParser
 				return Convert(document.RootElement);
 			}
 		}
-		catch (System.Exception e) when (e is JsonException || e is System.ArgumentNullException)
+		catch (JsonException)
 		{
 			success = false;
 			return null;

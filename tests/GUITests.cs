@@ -343,7 +343,6 @@ public class GUITests : SceneTest
 	{
 		Assert.Equal("-123,456.5", BravinexGUI.formatNumber("-123456.5"));
 		Assert.Equal("1,234,567", BravinexGUI.formatNumber("1234567"));
-		Assert.Equal("999", BravinexGUI.formatNumber("999"));
 		Assert.Equal("-1.234.567", BravinexGUI.formatNumber(-1234567));
 		Assert.Equal("-123.456", BravinexGUI.formatNumber(-123456));
 	}

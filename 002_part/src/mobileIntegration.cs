@@ -737,10 +737,6 @@ public class mobileIntegration : MonoBehaviour {
 	/// </summary>
 	public static bool decodeAppState(string appstate)
 	{
-		if(appstate == null)
-		{
-			return false;
-		}
 		Dictionary<string, string> decoded = new Dictionary<string, string>();
 		if(appstate != string.Empty)
 		{
