@@ -106,17 +106,20 @@ public class GUITests : SceneTest
 	}
 
 	[Fact]
-	public void LabelText_ShrinksUntilItFitsTheWidthOrWrappedHeight()
+	public void LabelText_ShrinksToFitTheWidthOrWrappedHeightButNotBelowOnePixel()
 	{
 		BravinexGUI.GUIObject wide = Element("Wide", T.Label, TextAnchor.UpperLeft, 0, 0, 100, 100, "abcdefghij");
 		wide.fontSize = 20;
 		BravinexGUI.GUIObject wrapped = Element("Wrapped", T.Label, TextAnchor.UpperLeft, 0, 100, 100, 20, "a\nb");
 		wrapped.fontSize = 20;
 		wrapped.word_wrap = true;
-		Menu(wide, wrapped);
+		BravinexGUI.GUIObject tight = Element("Tight", T.Label, TextAnchor.UpperLeft, 0, 200, 10, 20, "abcdefghijklmnopqrstuvwx");
+		tight.fontSize = 20;
+		Menu(wide, wrapped, tight);
 
 		Assert.Equal(38, Drawn("abcdefghij")[0].fontSize);
 		Assert.Equal(18, Drawn("a\nb")[0].fontSize);
+		Assert.Equal(1, Drawn("abcdefghijklmnopqrstuvwx")[0].fontSize);
 	}
 
 	BravinexGUI.GUIObject ClickScene()

@@ -275,8 +275,8 @@ public class MobileTests : SceneTest
 		Assert.Equal(new[] { "coins:20|lives:3 True", "stars:5 True", "broken False" }, loaded);
 		Assert.Equal(new[] { "setDefaultKeyGames 2", "getDefaultKeyGames", "saveCloudDataGames 2 coins:10",
 			"getDefaultKeyGames", "loadCloudDataGames 2", "getDefaultKeyGames",
-			"getDefaultKeyGames", "resolveConflictCloudDataGames 2 coins:9|lives:3|stars:5|level:2",
-			"getDefaultKeyGames", "resolveConflictCloudDataGames 2 coins:8|lives:3|stars:5|level:7" }, Calls());
+			"resolveConflictCloudDataGames 2 coins:9|lives:3|stars:5|level:2",
+			"resolveConflictCloudDataGames 4 coins:8|lives:3|stars:5|level:7" }, Calls());
 	}
 
 	[Fact]

@@ -445,7 +445,8 @@ public class BravinexGUI : MonoBehaviour {
 		
 		/// <summary>
 		/// Lowers the font one design point at a time until the text fits within 95% of the rect
-		/// width, or of its height when wrapping. A zero-size rect skips the loop.
+		/// width, or of its height when wrapping, but not below one pixel. A zero-size rect skips
+		/// the loop.
 		/// </summary>
 		private void fixTextSize(string text)
 		{
@@ -457,19 +458,19 @@ public class BravinexGUI : MonoBehaviour {
 				Vector2 tam = style.CalcSize(new GUIContent(text));
 				if (!word_wrap)
 				{
-					while(tam.x > rect.width*0.95f && rect.width > 0)
+					while(tam.x > rect.width*0.95f && rect.width > 0 && style.fontSize > 1)
 					{
 						count++;
-						style.fontSize = (int)((fontSize-count) * xp);
+						style.fontSize = Mathf.Max(1, (int)((fontSize-count) * xp));
 						tam = style.CalcSize(new GUIContent(text));
 	                }
             	}
 				else
 				{
-					while(tam.y > rect.height*0.95f && rect.height > 0)
+					while(tam.y > rect.height*0.95f && rect.height > 0 && style.fontSize > 1)
 					{
 						count++;
-						style.fontSize = (int)((fontSize-count) * xp);
+						style.fontSize = Mathf.Max(1, (int)((fontSize-count) * xp));
 						tam = style.CalcSize(new GUIContent(text));
 					}
 				}

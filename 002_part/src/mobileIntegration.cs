@@ -714,7 +714,7 @@ public class mobileIntegration : MonoBehaviour {
 		// copy is applied last before the merged state is re-encoded and sent back.
 		decodeAppState(localString);
 		decodeAppState(serverString);
-		resolveConflictCloudDataGames(encodeAppState(key));
+		resolveConflictCloudDataGames(key, encodeAppState(key));
 	}
 
 	private static string encodeAppState(int key)
