@@ -423,11 +423,11 @@ public class BravinexGUI : MonoBehaviour {
 				float old_y = rect.y;
 				for (int i = 0; i < array_data.Count; i++)
 				{
-					int divx = (i / array_cols);
-					int divy = (i % array_cols);
+					int row = i / array_cols;
+					int column = i % array_cols;
 					
-					rect.x = old_x + divy*array_offx*xp;
-					rect.y = old_y + divx*array_offy*yp;
+					rect.x = old_x + column*array_offx*xp;
+					rect.y = old_y + row*array_offy*yp;
 					actualDraw(i);
 				}
 				rect.x = old_x;
@@ -640,13 +640,13 @@ public class BravinexGUI : MonoBehaviour {
 					// shadow.
 					float xo = xp*(12.0f) * fontSize/200;
 					float yo = xp*(12.0f) * fontSize/200;
-					rect.x += yo;
-					rect.y += xo;
+					rect.x += xo;
+					rect.y += yo;
 					style.normal.textColor = shadow_color;
 					GUI.Label(rect, text, style);
 					style.normal.textColor = color_text;
-					rect.x -= yo;
-					rect.y -= xo;
+					rect.x -= xo;
+					rect.y -= yo;
 					GUI.Label(rect, text, style);
 					style.normal.background = old_bkg;
 				} else {
@@ -1144,11 +1144,11 @@ public class BravinexGUI : MonoBehaviour {
 			
 			if (gui.parent != null && gui.parent != string.Empty)
 			{
-				GUIObject parento = FindElement(gui.parent);
-				if (parento != null)
+				GUIObject parent_object = FindElement(gui.parent);
+				if (parent_object != null)
 				{
-					parent_rect = parento.getRect();
-					gui.setParentObject(parento);
+					parent_rect = parent_object.getRect();
+					gui.setParentObject(parent_object);
 				}
 			}
 			

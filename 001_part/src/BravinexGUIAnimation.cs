@@ -57,11 +57,11 @@ public class BravinexGUIAnimation : MonoBehaviour {
     /// </summary>
     public BravinexGUIMovement FindElement(String elem)
     {
-        foreach (BravinexGUIMovement go in animations)
+        foreach (BravinexGUIMovement anim in animations)
         {
-            if (go.name == elem)
+            if (anim.name == elem)
             {
-                return go;
+                return anim;
             }
         }
         return null;
@@ -110,7 +110,7 @@ public class BravinexGUIAnimation : MonoBehaviour {
                     animationComplete(animation_name);
                     break;
             }
-            return anim.duration;;
+            return anim.duration;
         }
         return 0;
     }
@@ -174,11 +174,11 @@ public class BravinexGUIAnimation : MonoBehaviour {
         }
         // The movement offsets act as size factors here: a start_offx of 0.5 starts at half the
         // current width. The position stays at the object's own offx and offy.
-        Rect clientRect = BravinexGUI.GUIObject.getRectSize(obj.anchor, BravinexGUI.xp * obj.offx, BravinexGUI.yp * obj.offy, obj.getRect().width * anim.movement_start_offx, obj.getRect().height * anim.movement_start_offy, pr);
+        Rect start = BravinexGUI.GUIObject.getRectSize(obj.anchor, BravinexGUI.xp * obj.offx, BravinexGUI.yp * obj.offy, obj.getRect().width * anim.movement_start_offx, obj.getRect().height * anim.movement_start_offy, pr);
         Rect end = BravinexGUI.GUIObject.getRectSize(obj.anchor, BravinexGUI.xp * obj.offx, BravinexGUI.yp * obj.offy, obj.getRect().width * anim.movement_end_offx, obj.getRect().height * anim.movement_end_offy, pr);
 
         // A rect is tweened, so the movement handler applies it.
-        iTween.ValueTo(gameObject, iTween.Hash("name", anim.name, "easetype", anim.ease_type, "from", clientRect, "to", end, "time", anim.duration, "delay", delay, "onupdateparams2", obj, "onupdate", "updateMovement", "oncomplete", "animationComplete", "oncompleteparams", anim.name));
+        iTween.ValueTo(gameObject, iTween.Hash("name", anim.name, "easetype", anim.ease_type, "from", start, "to", end, "time", anim.duration, "delay", delay, "onupdateparams2", obj, "onupdate", "updateMovement", "oncomplete", "animationComplete", "oncompleteparams", anim.name));
 
     }
 
