@@ -333,8 +333,7 @@ public class BravinexGUI : MonoBehaviour {
 			float old_tint_alpha = color_tint.a;
 			// The matrix and tint alpha are restored at the end, so pulses and fades never build
 			// up across frames.
-			Matrix4x4 old;
-				old = GUI.matrix;
+			Matrix4x4 old = GUI.matrix;
 			if (moving) {
 				float time = Time.realtimeSinceStartup-move_time_start;
 				float coef = time/move_time_total;
@@ -612,10 +611,9 @@ public class BravinexGUI : MonoBehaviour {
 						was_clicked = false;
 						if (gui_controller != null)
 						{
-							int restriction = 0;
 							if (enabled)
 							{
-								gui_controller.OnClickListenerWrapper(game_object_name, name, index, restriction);
+								gui_controller.OnClickListenerWrapper(game_object_name, name, index, 0);
 							}
 						}
 					}
@@ -897,7 +895,6 @@ public class BravinexGUI : MonoBehaviour {
 		/// </summary>
 		public static Rect getRectSize(TextAnchor anchor, float offsetx, float offsety, float w, float h, Rect parent_rect)
 		{
-			Rect rect;
 			float posx = 0;
 			float posy = 0;
 			switch(anchor)
@@ -951,8 +948,7 @@ public class BravinexGUI : MonoBehaviour {
 					break;
 			}
 			
-			rect = new Rect(posx, posy, w, h);
-			return rect;
+			return new Rect(posx, posy, w, h);
 		}
 	}
 	
@@ -1262,7 +1258,6 @@ public class BravinexGUI : MonoBehaviour {
 	/// </summary>
 	public static Rect getTextureRectSize(TextAnchor anchor, float w, float h)
 	{
-		Rect rect;
 		float posx = 0;
 		float posy = 0;
 		switch(anchor)
@@ -1316,8 +1311,7 @@ public class BravinexGUI : MonoBehaviour {
 				break;
 		}
 
-		rect = new Rect(posx, posy, w, h);
-		return rect;
+		return new Rect(posx, posy, w, h);
 	}
 	
 	public static float getCenteredCoord(float origin, float parent_w, float w, float offset)

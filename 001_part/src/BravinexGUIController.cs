@@ -36,11 +36,6 @@ public abstract class BravinexGUIController : MonoBehaviour {
     public void OnClickListenerWrapper(string gameobj, string element, int index, int player)
     {
 
-        //look for owning controller
-        string owner = transform.name;
-        if (transform.parent != null)
-            owner = transform.parent.name;
-
         // A disabled controller ignores clicks.
         if (enabled)
             OnClickListener(gameobj, element, index, player);
@@ -59,7 +54,6 @@ public abstract class BravinexGUIController : MonoBehaviour {
         if(go == null) return null;
         BravinexGUI gui = (BravinexGUI) go.GetComponent("BravinexGUI");
         if(gui == null) return null;
-        BravinexGUI.GUIObject obj = gui.FindElement(element);
-        return obj;
+        return gui.FindElement(element);
     }
 }

@@ -300,7 +300,7 @@ public class mobileIntegration : MonoBehaviour {
 		// the call.
 		using (AndroidJavaClass p = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		{
-			using (var testClass = new AndroidJavaClass("android.util.DisplayMetrics"))
+			using (var metricsClass = new AndroidJavaClass("android.util.DisplayMetrics"))
 			{
 				using (AndroidJavaObject met = new AndroidJavaObject("android.util.DisplayMetrics"))
 				{
@@ -380,10 +380,7 @@ public class mobileIntegration : MonoBehaviour {
 			AndroidJavaClass playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			currentActivity = playerClass.GetStatic<AndroidJavaObject>("currentActivity");
 		}
-		string result = string.Empty;
-		result = currentActivity.Call<string>("setProductsIAB",ent, permanent);
-		
-		return result;
+		return currentActivity.Call<string>("setProductsIAB",ent, permanent);
 	}
 
 	/// <summary>
@@ -397,17 +394,12 @@ public class mobileIntegration : MonoBehaviour {
 
 	public static int getResponseState()
 	{
-		int result = -1;
-		result = currentActivity.Call<int>("getResponseStateIAB");
-		return result;
+		return currentActivity.Call<int>("getResponseStateIAB");
 	}
 
 	public static string getSKU()
 	{
-		string result = string.Empty;
-		result = currentActivity.Call<string>("getSKU");
-
-		return result;
+		return currentActivity.Call<string>("getSKU");
 	}
 
 	public static void restorePurchases()
@@ -443,9 +435,7 @@ public class mobileIntegration : MonoBehaviour {
 	/* LeaderBoards & Achievements */
 	public static bool isLoggedGames()
 	{
-		bool result = false;
-		result = currentActivity.Call<bool>("isSignedIn");
-		return result;
+		return currentActivity.Call<bool>("isSignedIn");
 	}
 	
 	public static void signInGames()
@@ -501,23 +491,17 @@ public class mobileIntegration : MonoBehaviour {
 	
 	public static string getShowNameGame()
 	{
-		string result = string.Empty;
-		result = currentActivity.Call<string>("getShowNameGame");
-		return result;
+		return currentActivity.Call<string>("getShowNameGame");
 	}
 	
 	public static string getPlayerId()
 	{
-		string result = string.Empty;
-		result = currentActivity.Call<string>("getPlayerId");
-		return result;
+		return currentActivity.Call<string>("getPlayerId");
 	}
 
 	public static string getAvatarUrlGame(bool highres)
 	{
-		string result = string.Empty;
-		result = currentActivity.Call<string>("getAvatarUrlGame", highres);
-		return result;
+		return currentActivity.Call<string>("getAvatarUrlGame", highres);
 	}
 
 	public static void requestPlayerAvatarUrlGame(bool highres, string id)
@@ -579,9 +563,7 @@ public class mobileIntegration : MonoBehaviour {
 
 	public static bool isLoadedImageGame(string location)
 	{
-		bool result = false;
-		result = currentActivity.Call<bool>("isLoadedImageGame", location);
-		return result;
+		return currentActivity.Call<bool>("isLoadedImageGame", location);
 	}
 
 	public static Texture2D getLoadedImageGame(string location)
@@ -608,9 +590,7 @@ public class mobileIntegration : MonoBehaviour {
 
 	public static int getDefaultKeyGames()
 	{
-		int result = 0;
-		result = currentActivity.Call<int>("getDefaultKeyGames");
-		return result;
+		return currentActivity.Call<int>("getDefaultKeyGames");
 	}
 
 	public static void setDefaultKeyGames(int key)
@@ -701,15 +681,6 @@ public class mobileIntegration : MonoBehaviour {
 
 	private void resolveConflictTwoParts(int key, string serverString, string localString)
 	{
-		string[] localParts = new string[] {};
-		string[] serverParts = new string[] {};
-
-		if(localString != null)
-			localParts = localString.Split(appStateSeparator[0]);
-		
-		if(serverString != null)
-			serverParts = serverString.Split(appStateSeparator[0]);
-		
 		// Local state is decoded first and server state second, so on any shared value the server
 		// copy is applied last before the merged state is re-encoded and sent back.
 		decodeAppState(localString);
